@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Exposes the Animator so BallControllerScript can set the hit animation parameter.
+/// </summary>
+public class PlayerController : MonoBehaviour {
+
+
+    public Animator anim;
+    public int PlayerHitAnimation;
+
+
+    // Use this for initialization
+    void Start () {
+
+        anim = GetComponent<Animator>();
+        
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

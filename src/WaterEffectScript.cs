@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class WaterEffectScript : MonoBehaviour
+{
+
+    public GameObject WaterHitPanel;
+
+
+    void OnTriggerEnter2D(Collider2D other)
+
+    {
+        
+        // Any object entering the water has the ball's velocity cleared, but only an object named
+        // "ball" triggers the reset.
+        FindObjectOfType<BallControllerScript>().RB.velocity = new Vector2(FindObjectOfType<BallControllerScript>().RB.velocity.x * 0, FindObjectOfType<BallControllerScript>().RB.velocity.y * 0);
+
+        if (other.gameObject.name == "ball")
+        {
+
+            // IsWaterHit keeps BallControllerScript from showing the arrow during the 2-second
+            // reset delay.
+            FindObjectOfType<BallControllerScript>().IsWaterHit = true;
+            WaterHitPanel.SetActive(true);
+            Invoke("ActivateWaterHitPanel", 2f);
+        }
+    }
+
+    void ActivateWaterHitPanel()
+    {
+        // The ball goes back to the player's position, which is where the last shot was taken.
+        FindObjectOfType<BallControllerScript>().Ball.transform.position = FindObjectOfType<BallControllerScript>().Player.transform.position;
+        FindObjectOfType<BallControllerScript>().Arrow.SetActive(true);
+        FindObjectOfType<BallControllerScript>().IsWaterHit = false;
+        WaterHitPanel.SetActive(false);
+        // The camera snaps back using the same start offset that Awake applies at the hole.
+        FindObjectOfType<CameraPaningZoom>().transform.position = FindObjectOfType<BallControllerScript>().Ball.transform.position + FindObjectOfType<CameraPaningZoom>().OffSetStart;
+
+    }
+}
