@@ -58,7 +58,7 @@ public class AdController : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAds") != 1)
         {
-            Advertisements.Instance.ShowInterstitial();
+            Advertisements.Instance.ShowInterstitial(InterstitialClosed);
         }
     }
 

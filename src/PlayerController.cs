@@ -21,4 +21,13 @@ public class PlayerController : MonoBehaviour {
 	void Update () {
 		
 	}
+
+    /// <summary>
+    /// Invoked by BallControllerScript shortly after a shot to end the swing; the ball at rest
+    /// sets the parameter back to 1.
+    /// </summary>
+    public void PlayerAnimControl()
+    {
+        anim.SetInteger("PlayerHitAnimation", PlayerHitAnimation);
+    }
 }
