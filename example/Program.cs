@@ -39,9 +39,9 @@ public static class Game
             {
                 Console.WriteLine(Run(line));
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidCastException)
+            catch (Exception e)
             {
-                Console.WriteLine("cannot read: " + line);
+                Console.WriteLine("error: " + e.Message);
             }
         }
     }
@@ -127,7 +127,7 @@ public static class Game
         {
             return "no handler " + handler + " in this scene";
         }
-        method.Invoke(target, method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, Invariant)).ToArray());
+        method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, Invariant)).ToArray(), null);
         Engine.Frame();
         return null;
     }

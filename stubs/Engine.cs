@@ -54,16 +54,14 @@ namespace UnityEngine
             }
         }
 
-        public static Object Find(Type type)
-        {
-            return objects.Where(o => o.activeSelf).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
-        }
+        /// <summary>
+        /// The components of the active objects, in the order they were made.
+        /// </summary>
+        static IEnumerable<Component> Live => objects.Where(o => o.activeSelf).SelectMany(o => o.components);
 
-        static List<MonoBehaviour> Behaviours(bool enabledOnly = false)
-        {
-            return objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>()
-                .Where(b => b.enabled || !enabledOnly).ToList();
-        }
+        public static Object Find(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
+
+        static List<MonoBehaviour> Behaviours(bool enabledOnly = false) => Live.OfType<MonoBehaviour>().Where(b => b.enabled || !enabledOnly).ToList();
 
         static bool Send(Component target, string message, params object[] args)
         {
@@ -81,8 +79,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start for behaviours enabled since, Update, fixed steps each followed by physics, due Invokes,
-        /// then a scene load asked for during the frame.
+        /// One frame: Start for behaviours enabled since, Update, fixed steps each followed by
+        /// physics, due Invokes, then a scene load asked for during the frame.
         /// </summary>
         public static void Frame()
         {
@@ -125,8 +123,8 @@ namespace UnityEngine
         /// </summary>
         static void PhysicsStep()
         {
-            List<Collider2D> boxes = objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Collider2D>()).Where(c => c).ToList();
-            foreach (Rigidbody2D body in objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Rigidbody2D>()).Where(r => r).ToList())
+            List<Collider2D> boxes = Live.OfType<Collider2D>().ToList();
+            foreach (Rigidbody2D body in Live.OfType<Rigidbody2D>().ToList())
             {
                 body.transform.position += (Vector3)(body.velocity * FrameTime);
                 body.velocity = body.velocity * (1f / (1f + FrameTime * body.drag));
