@@ -17,14 +17,14 @@ namespace UnityEngine
         internal static double time;
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-        static int loaded, pending = -1;
+        internal static int loaded;
+        static int pending = -1;
         static double fixedTime;
 
         public static void AddScene(int index, string name, Action build) => scenes[index] = (name, build);
 
         internal static void Request(string name) => pending = scenes.First(s => s.Value.name == name).Key;
         internal static void Request(int index) => pending = index;
-        internal static int LoadedLevel => loaded;
 
         /// <summary>
         /// Drops the old scene with its pending Invokes, runs the builder, then Awake on each behaviour
@@ -214,7 +214,7 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
-        public static int loadedLevel => Engine.LoadedLevel;
+        public static int loadedLevel => Engine.loaded;
 
         public static void LoadLevel(int index) => Engine.Request(index);
 
