@@ -166,9 +166,8 @@ public class BallControllerScript : MonoBehaviour {
             {
                 FindObjectOfType<CameraPaningZoom>().Invoke("CameraAtBall", 0.1f);
                 FindObjectOfType<PlayerController>().Invoke("PlayerAnimControl", 0.1f);
-                // This is an assignment, so the branch always runs and input is always disabled
-                // after a shot.
-                if (IsInputEnabled = true)
+                // Input stays disabled from a shot until the ball is at rest again.
+                if (IsInputEnabled == true)
                 {
                     Arrow.SetActive(false);
                     // The 0.6 second delay lets the hit animation play before the velocity is

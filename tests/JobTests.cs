@@ -58,10 +58,17 @@ public class JobTests
     public void Shot_PressWhileTheBallRollsIsIgnored()
     {
         Engine.Load(2);
+        Play("key UpArrow 0.2");
         Shoot();
         Play("wait 0.7", "call BallControllerScript.BallHit", "call BallControllerScript.BallHit");
         Assert.Equal("Strokes: 2", Ball.chanceTxt.text);
         Assert.False(Ball.goImage.gameObject.activeSelf);
+        // Rolling slowly the button works again, but once a shot turns input off a second adds no launch.
+        Play("wait 4.8", "call BallControllerScript.BallHit", "wait 0.1", "call BallControllerScript.BallHit");
+        Play("wait 0.1", "call BallControllerScript.BallHit", "wait 0.1", "call BallControllerScript.BallHit", "wait 0.45");
+        float launched = Ball.RB.velocity.x;
+        Play("wait 0.2");
+        Assert.True(Ball.RB.velocity.x < launched);
     }
 
     [Fact]
