@@ -98,12 +98,13 @@ public class CameraPaningZoom : MonoBehaviour
                         down = true;
                         lastPanPosition = touch.position;
                         panFingerId = touch.fingerId;
+                        CancelInvoke();
                     }
                     else if (touch.fingerId == panFingerId && touch.phase == TouchPhase.Moved)
                     {
                         // Panning is only allowed while the ball's horizontal speed is below 0.3,
                         // so the camera cannot be dragged away mid-shot.
-                        if (FindObjectOfType<BallControllerScript>().RB.velocity.x < 0.3f)
+                        if (Mathf.Abs(FindObjectOfType<BallControllerScript>().RB.velocity.x) < 0.3f)
                             PanCamera(touch.position);
                     }
                     break;
