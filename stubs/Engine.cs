@@ -189,7 +189,7 @@ namespace UnityEngine
     {
         static Dictionary<string, string> values;
 
-        static string Path => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "MiniGolf", "prefs.txt");
+        static string Path => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "MiniGolf", "prefs.txt");
 
         static Dictionary<string, string> Values => values ??= File.Exists(Path)
             ? File.ReadAllLines(Path).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1])
