@@ -64,7 +64,7 @@ public class CameraPaningZoom : MonoBehaviour
 
     void Start()
     {
-        ScreenSize = (Vector2)Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+        ScreenSize = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
         waitTime = 1.5f;
     }
 

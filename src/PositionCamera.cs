@@ -14,7 +14,7 @@ public class PositionCamera : MonoBehaviour
         //ScreenHeight / targetHeight in unity units, can convert to pixels by doing so PPU
       
         float targetaspect = targetWidth / targetHeight;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         if (windowaspect >= targetaspect) // if DynWidth/DynHeight is landscape or targetaspect is portrait
         {
             //same height as target resolution (no letter boxing)
