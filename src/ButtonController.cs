@@ -48,8 +48,7 @@ public class ButtonController : MonoBehaviour
     /// </summary>
     public void PrivacyButton()
     {
-        string url = "https://www.golfstudio.example/privacy-policy";
-        Application.OpenURL(url);
+        Application.OpenURL("https://www.golfstudio.example/privacy-policy");
         GDPRPopUp.SetActive(false);
         Advertisements.Instance.SetUserConsent(false);
         Advertisements.Instance.Initialize();

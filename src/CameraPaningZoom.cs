@@ -263,11 +263,9 @@ public class CameraPaningZoom : MonoBehaviour
     /// </summary>
     public void CameraAtBall()
     {
-        CameraPaningZoom CamTracking = GetComponent<CameraPaningZoom>();
-        CamTracking.enabled = true;
+        GetComponent<CameraPaningZoom>().enabled = true;
 
-        ZoomCam ballTracking = GetComponent<ZoomCam>();
-        ballTracking.enabled = false;
+        GetComponent<ZoomCam>().enabled = false;
 
         waitTime = 0f;
         down = false;
@@ -280,20 +278,16 @@ public class CameraPaningZoom : MonoBehaviour
     {
         if (FindObjectOfType<BallControllerScript>().RB.velocity.magnitude < 0.3f)
         {
-            ZoomCam ballTracking = GetComponent<ZoomCam>();
-            ballTracking.enabled = true;
+            GetComponent<ZoomCam>().enabled = true;
 
-            CameraPaningZoom CamTracking = GetComponent<CameraPaningZoom>();
-            CamTracking.enabled = false;
+            GetComponent<CameraPaningZoom>().enabled = false;
         }
     }
 
     public void fullViewButtonUp()
     {
-        ZoomCam ballTracking = GetComponent<ZoomCam>();
-        ballTracking.enabled = false;
+        GetComponent<ZoomCam>().enabled = false;
 
-        CameraPaningZoom CamTracking = GetComponent<CameraPaningZoom>();
-        CamTracking.enabled = true;
+        GetComponent<CameraPaningZoom>().enabled = true;
     }
 }
