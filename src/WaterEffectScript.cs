@@ -21,11 +21,11 @@ public class WaterEffectScript : MonoBehaviour
             // reset delay.
             FindObjectOfType<BallControllerScript>().IsWaterHit = true;
             WaterHitPanel.SetActive(true);
-            Invoke("ActivateWaterHitPanel", 2f);
+            Invoke("ReturnBallFromWater", 2f);
         }
     }
 
-    void ActivateWaterHitPanel()
+    void ReturnBallFromWater()
     {
         // The ball goes back to the player's position, which is where the last shot was taken.
         FindObjectOfType<BallControllerScript>().Ball.transform.position = FindObjectOfType<BallControllerScript>().Player.transform.position;
