@@ -7,7 +7,7 @@ public class SandEffectScript : MonoBehaviour {
     {
 
         // Zeroing both axes stops the ball as soon as it touches sand.
-        FindObjectOfType<BallControllerScript>().RB.velocity = new Vector2(FindObjectOfType<BallControllerScript>().RB.velocity.x * 0, FindObjectOfType<BallControllerScript>().RB.velocity.y * 0);
+        FindObjectOfType<BallControllerScript>().RB.velocity = Vector2.zero;
 
     }
 }

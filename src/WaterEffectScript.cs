@@ -12,7 +12,7 @@ public class WaterEffectScript : MonoBehaviour
         
         // Any object entering the water has the ball's velocity cleared, but only an object named
         // "ball" triggers the reset.
-        FindObjectOfType<BallControllerScript>().RB.velocity = new Vector2(FindObjectOfType<BallControllerScript>().RB.velocity.x * 0, FindObjectOfType<BallControllerScript>().RB.velocity.y * 0);
+        FindObjectOfType<BallControllerScript>().RB.velocity = Vector2.zero;
 
         if (other.gameObject.name == "ball")
         {

@@ -84,6 +84,7 @@ namespace UnityEngine
         public float x, y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public static Vector2 zero => new Vector2(0, 0);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
