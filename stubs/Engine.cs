@@ -130,7 +130,7 @@ namespace UnityEngine
                 body.velocity = body.velocity * (1f / (1f + FrameTime * body.drag));
                 if (body.velocity.magnitude < 0.01f)
                 {
-                    body.velocity = new Vector2(0, 0);
+                    body.velocity = Vector2.zero;
                 }
                 Collider2D own = body.GetComponent<Collider2D>();
                 foreach (Collider2D other in boxes.Where(c => own && c != own))
